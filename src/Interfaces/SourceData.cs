@@ -30,7 +30,7 @@ namespace TaldaTor.Shared.Interfaces
     /// <summary>
     /// The stored values of a master source.
     /// </summary>
-    public class MasterSourceData
+    public class MasterSourceData : IMasterSource
     {
         public MasterSourceData()
         {
@@ -58,6 +58,12 @@ namespace TaldaTor.Shared.Interfaces
         public string PublishDate { get; set; }
         public string CallNumber { get; set; }
         public string Comments { get; set; }
+
+        string IMasterSource.Comment
+        {
+            get { return Comments; }
+            set { Comments = value; }
+        }
     }
 
     /// <summary>
@@ -69,21 +75,10 @@ namespace TaldaTor.Shared.Interfaces
         /// Takes the values of source, which may be null for an empty source.
         /// </summary>
         public TemplatizedSourceData(int? templateId, object[] data, MasterSourceData source)
+            : base(source ?? new MasterSourceData())
         {
             TemplateId = templateId ?? 0;
             Data = data;
-            if (source != null)
-            {
-                ID = source.ID;
-                PID = source.PID;
-                Title = source.Title;
-                Author = source.Author;
-                PublisherName = source.PublisherName;
-                PublisherLocation = source.PublisherLocation;
-                PublishDate = source.PublishDate;
-                CallNumber = source.CallNumber;
-                Comments = source.Comments;
-            }
         }
 
         public int TemplateId { get; set; }

@@ -36,8 +36,10 @@ namespace Augmentation.Authorities.PlaceAuthority
 			{
 				foreach (int id in match.Place.AncestorIds)
 				{
-					Place ancestor;
-					if (!Exists(m => m.Place.PlaceId == id) && (ancestor = _index.GetPlace(id)) != null)
+					if (Exists(m => m.Place.PlaceId == id))
+						continue;
+					var ancestor = _index.GetPlace(id);
+					if (ancestor != null)
 						Add(new PlaceMatch(ancestor));
 				}
 			}
