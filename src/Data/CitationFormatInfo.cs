@@ -141,8 +141,8 @@ namespace TaldaTor.Shared.Data
 
         /// <summary>
         /// Joins location and citation text with the short-note rule, ignoring
-        /// CitationInfo.IncludeCitationText. Trailing dots, spaces and commas are stripped, so the
-        /// entry ends with no period. Example: "p. 12" and "Entry" give "p. 12. Entry". When both
+        /// CitationInfo.IncludeCitationText. Trailing dots, spaces and commas are stripped and one
+        /// period is added. Example: "p. 12" and "Entry" give "p. 12. Entry.". When both
         /// are empty it falls back to the full reference note.
         /// </summary>
         protected virtual string FormatSourceListEntry(ICitation citation, IFormatProvider formatProvider)
@@ -151,8 +151,7 @@ namespace TaldaTor.Shared.Data
 
             if (s != string.Empty)
             {
-                s = s + ".";
-                return Regex.Replace(s, @"[\. ,]+$", string.Empty);
+                return Regex.Replace(s, @"[\. ,]+$", string.Empty) + ".";
             }
 
             s = FormatFullReferenceNote(citation, formatProvider);

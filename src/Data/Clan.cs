@@ -86,11 +86,10 @@ namespace TaldaTor.Shared.Data
             private void Initialize(Clan clan)
             {
                 _clan = clan;
-                // Inside these delegates "this" is the manager, so an attached fact's Owner is the
-                // manager. Detaching sets Owner back to the clan.
+                // An attached fact's Owner is the clan; a detached fact has none.
                 _Attach = delegate (IFact f)
                 {
-                    (f as Fact).Owner = this;
+                    (f as Fact).Owner = _clan;
                     _items.Add(f.ID, f);
 
                     return f;
@@ -98,7 +97,7 @@ namespace TaldaTor.Shared.Data
 
                 _Detach = delegate (IFact f)
                 {
-                    (f as Fact).Owner = _clan;
+                    (f as Fact).Owner = null;
                     _items.Remove(f.ID);
 
                     return f;

@@ -71,7 +71,7 @@ namespace TaldaTor.Tests
             Assert.Equal("Census, p. 4. http://example.org/c.", Citation(CitationInfo.IncludeWebLink).ToString());
             Assert.Equal("p. 4. Smith.", Citation(CitationInfo.IncludeCitationText).ToString(CitationFormatInfo.SRN));
             Assert.Equal("p. 4.", Citation().ToString(CitationFormatInfo.SRN));
-            Assert.Equal("p. 4. Smith", Citation().ToString(CitationFormatInfo.SLE));
+            Assert.Equal("p. 4. Smith.", Citation().ToString(CitationFormatInfo.SLE));
         }
 
         [Fact]

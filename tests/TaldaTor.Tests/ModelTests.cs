@@ -423,14 +423,14 @@ namespace TaldaTor.Tests
             var kept = clan.Facts.Create(new FactData { ID = (FactID)"kept", Type = Make.Type(FactTypeID.Custom) });
             Assert.Equal(int.Parse(first.ID.Value) - 1, int.Parse(second.ID.Value));
             Assert.Equal((FactID)"kept", kept.ID);
-            Assert.Same(clan.Facts, first.Owner);
+            Assert.Same(clan, first.Owner);
             Assert.Equal(3, clan.Facts.GetAll().Count);
 
             FactData data = clan.Facts.Delete(first);
             Assert.Equal(first.ID, data.ID);
             Assert.Equal("farm", data.Text.Text);
             Assert.Equal(FactTypeID.ResidenceEvent, data.Type.ID);
-            Assert.Same(clan, first.Owner);
+            Assert.Null(first.Owner);
             Assert.Null(clan.Facts.Get(first.ID));
             Assert.Equal(2, clan.Facts.Count);
         }
