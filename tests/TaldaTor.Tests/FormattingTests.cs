@@ -5,6 +5,10 @@ using TaldaTor.Shared.Data;
 using TaldaTor.Shared.Interfaces;
 using Xunit;
 
+// Mono's Windows Forms and libgdiplus break their native heap when two threads start them at once,
+// so the test classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace TaldaTor.Tests
 {
     public class FactFormattingTests
