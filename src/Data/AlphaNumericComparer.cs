@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Numerics;
 
 namespace TaldaTor.Shared.Data
 {
@@ -78,9 +79,8 @@ namespace TaldaTor.Shared.Data
                         string str2 = new string(array2);
                         if (char.IsDigit(array1[0]) && char.IsDigit(array2[0]))
                         {
-                            // Digit runs compare as numbers, so "007" and "7" tie here. long.Parse
-                            // throws OverflowException for a digit run beyond the range of long.
-                            result = long.Parse(str1).CompareTo(long.Parse(str2));
+                            // Digit runs compare as numbers of any length, so "007" and "7" tie here.
+                            result = BigInteger.Parse(str1).CompareTo(BigInteger.Parse(str2));
                         }
                         else
                         {

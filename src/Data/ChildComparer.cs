@@ -26,12 +26,12 @@ namespace TaldaTor.Shared.Data
         }
 
         /// <summary>
-        /// obj and its Person must be non-null. Equal IDs give equal hash codes, which keeps this
-        /// consistent with Equals.
+        /// obj must be non-null; a null Person hashes to 0. Equal IDs give equal hash codes, which
+        /// keeps this consistent with Equals.
         /// </summary>
         public override int GetHashCode(IChild obj)
         {
-            return obj.Person.ID.GetHashCode();
+            return obj.Person?.ID.GetHashCode() ?? 0;
         }
         #endregion
     }

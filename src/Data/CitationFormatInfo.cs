@@ -81,35 +81,47 @@ namespace TaldaTor.Shared.Data
 
         /// <summary>
         /// Lowercase is applied first, then sentence case, then title case, so where spans nest the
-        /// later transform sets the final casing. The greedy "(.*)" does not cross line breaks, so
-        /// a pair must sit on one line. Several pairs on one line form a single span, from the
-        /// first begin marker to the last end marker. All markers are gone before base.PostFormat
-        /// runs.
+        /// later transform sets the final casing. "(.*?)" does not cross line breaks, so a pair must
+        /// sit on one line; each begin marker pairs with the next end marker of its kind. All
+        /// markers are gone before base.PostFormat runs.
         /// </summary>
         protected override string PostFormat(string s)
         {
             // Lowercase
-            s = Regex.Replace(s, TOKEN_BEGINLOWERCASE + "(.*)" + TOKEN_ENDLOWERCASE,
+            s = Regex.Replace(s, TOKEN_BEGINLOWERCASE + "(.*?)" + TOKEN_ENDLOWERCASE,
                 delegate(Match m)
                 {
-                    return m.Groups[1].Value.ToLower();
+                    return RestoreTokens(m.Groups[1].Value.ToLower());
                 });
 
             // Sentence case
-            s = Regex.Replace(s, TOKEN_BEGINSENTENCECASE + "(.*)" + TOKEN_ENDSENTENCECASE,
+            s = Regex.Replace(s, TOKEN_BEGINSENTENCECASE + "(.*?)" + TOKEN_ENDSENTENCECASE,
                 delegate(Match m)
                 {
-                    return m.Groups[1].Value.ToProper();
+                    return RestoreTokens(m.Groups[1].Value.ToProper());
                 });
 
             // Title case
-            s = Regex.Replace(s, TOKEN_BEGINTITLECASE + "(.*)" + TOKEN_ENDTITLECASE,
+            s = Regex.Replace(s, TOKEN_BEGINTITLECASE + "(.*?)" + TOKEN_ENDTITLECASE,
                 delegate(Match m)
                 {
                     return CultureInfo.CurrentCulture.TextInfo.ToTitleCase(m.Groups[1].Value);
                 });
 
             return base.PostFormat(s);
+        }
+
+        /// <summary>
+        /// Casing a span also changes the case of the markers nested in it; this gives them back
+        /// their own form, so the later transforms still find them.
+        /// </summary>
+        private static string RestoreTokens(string s)
+        {
+            return Regex.Replace(s, "##TOKEN_[A-Z]+##",
+                delegate(Match m)
+                {
+                    return m.Value.ToUpperInvariant();
+                }, RegexOptions.IgnoreCase);
         }
 
         private string FormatCitation(string format, ICitation citation, IFormatProvider formatProvider)

@@ -143,7 +143,7 @@ namespace TaldaTor.Shared.Data
         {
           if( Char.IsSurrogatePair( s, i ) )
           {
-            escaped.Append( "\\u" + Char.ConvertToUtf32( s, i ).ToString() + "?" );
+            escaped.Append( "\\u" + Convert.ToUInt32( s[i] ).ToString() + "?\\u" + Convert.ToUInt32( s[i + 1] ).ToString() + "?" );
             i += 2;
           }
           else

@@ -89,9 +89,8 @@ namespace TaldaTor.Shared.Data
         sb.Append( @"\f0" );
 
       sb.Append( @"\fs" );
-      // \fs counts half-points, so 9pt gives \fs18. The invariant culture keeps '.' as the
-      // separator.
-      sb.Append( ( font.Size * 2 ).ToString( CultureInfo.InvariantCulture ) );
+      // \fs counts whole half-points, so 9pt gives \fs18 and 8.25pt rounds to \fs16.
+      sb.Append( ( (int)Math.Round( font.Size * 2 ) ).ToString( CultureInfo.InvariantCulture ) );
       sb.Append( " " );
 
       sb.Append( string.Join(@"\par" + Environment.NewLine, lines.Select( RtfEscape ) ) );

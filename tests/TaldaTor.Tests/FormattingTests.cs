@@ -120,6 +120,8 @@ namespace TaldaTor.Tests
             Assert.Equal("The census of ohio", citation.ToString("{0:SC}{0:ct}{0:sc}"));
             Assert.Equal("The Census Of Ohio", citation.ToString("{0:TC}{0:LC}{0:ct}{0:lc}{0:tc}"));
             Assert.Equal("page 4: the CENSUS of ohio", citation.ToString("{0:LC}{0:cd}{0:lc}: {0:ct}"));
+            Assert.Equal("page 4: the census of ohio", citation.ToString("{0:LC}{0:cd}{0:lc}: {0:LC}{0:ct}{0:lc}"));
+            Assert.Equal("The census of ohio", citation.ToString("{0:LC}{0:SC}{0:ct}{0:sc}{0:lc}"));
         }
 
         [Fact]
@@ -165,6 +167,7 @@ namespace TaldaTor.Tests
             Assert.DoesNotContain("colortbl", plain);
             Assert.DoesNotContain(@"\b", plain);
             Assert.Contains(@"\fs16 Hi", plain);
+            Assert.Contains(@"\fs16 Hi", RtfUtils.TextToRtf("Hi", new Font(FontFamily.GenericSansSerif, 8.25f), Color.Black));
             Assert.StartsWith(@"{\rtf1", RtfUtils.TextToRtf("", font, Color.Red));
             Assert.Equal(RtfUtils.TextToRtf(null, font, Color.Red), RtfUtils.TextToRtf("", font, Color.Blue));
             Assert.Throws<NullReferenceException>(() => RtfUtils.TextToRtf("Hi", null, Color.Black));
