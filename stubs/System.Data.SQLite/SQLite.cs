@@ -32,7 +32,7 @@ namespace System.Data.SQLite
         public bool ReadOnly { set => this["Read Only"] = value; }
     }
 
-    public class SQLiteConnection
+    public class SQLiteConnection : IDisposable
     {
         internal readonly SqliteConnection Inner;
 
@@ -48,6 +48,7 @@ namespace System.Data.SQLite
 
         public void Open() => Inner.Open();
         public void Close() => Inner.Close();
+        public void Dispose() => Inner.Dispose();
         public SQLiteCommand CreateCommand() => new SQLiteCommand(null, this);
         public SQLiteTransaction BeginTransaction() => new SQLiteTransaction(Inner.BeginTransaction());
     }

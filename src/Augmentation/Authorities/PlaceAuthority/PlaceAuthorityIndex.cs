@@ -86,8 +86,16 @@ namespace Augmentation.Authorities.PlaceAuthority
 			origConn = new SQLiteConnection(connectionString.ConnectionString);
 			origConn.Open();
 			localizedNamesDictionary = new Dictionary<int, Dictionary<int, string>>();
-			// get the localized names
-			GetLocalizedNames(localizedNamesDictionary);
+			// get the localized names; a failed first query closes the connection before it throws
+			try
+			{
+				GetLocalizedNames(localizedNamesDictionary);
+			}
+			catch
+			{
+				Dispose();
+				throw;
+			}
 		}
 
 		/// <summary>

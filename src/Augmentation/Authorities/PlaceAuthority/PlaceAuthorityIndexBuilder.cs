@@ -25,31 +25,26 @@ namespace Augmentation.Authorities.PlaceAuthority
 		public static void CreateDatabase(string rawFile, string outputFile, string password, PlaceAuthorityIndexBuilderDelegate callback)
 		{
 			int i, t;
-			SQLiteConnection connection;
-			SQLiteTransaction transaction;
-			DbCommand command;
-			SQLiteCommand registryPlacesInsertCommand;
-			SQLiteCommand cultureNamesInsertCommand;
 
-			connection = new SQLiteConnection(String.Concat("Cache Size=8192; Page Size=2048; Journal Mode=Off; Data Source=", outputFile, "; Password=", password));
+			using SQLiteConnection connection = new SQLiteConnection(String.Concat("Cache Size=8192; Page Size=2048; Journal Mode=Off; Data Source=", outputFile, "; Password=", password));
 			connection.Open();
 
 			// All inserts and both indexes share one transaction, and journaling is off.
-			transaction = connection.BeginTransaction();
+			using SQLiteTransaction transaction = connection.BeginTransaction();
 
-			command = new SQLiteCommand("CREATE TABLE Places(NameKey nvarchar(100) NOT NULL COLLATE NOCASE, PlaceID int NOT NULL, ParentID int NOT NULL, PlaceData varbinary(8192) NOT NULL, PRIMARY KEY (NameKey, PlaceID))", connection);
+			using DbCommand command = new SQLiteCommand("CREATE TABLE Places(NameKey nvarchar(100) NOT NULL COLLATE NOCASE, PlaceID int NOT NULL, ParentID int NOT NULL, PlaceData varbinary(8192) NOT NULL, PRIMARY KEY (NameKey, PlaceID))", connection);
 			command.ExecuteNonQuery();
 			command.CommandText = "CREATE TABLE PlacesCultures(CultureID int NOT NULL, PlaceID int NOT NULL, DisplayName nvarchar(100) NOT NULL COLLATE NOCASE, PRIMARY KEY (CultureID, PlaceID, DisplayName))";
 			command.ExecuteNonQuery();
 
 
-			registryPlacesInsertCommand = new SQLiteCommand("INSERT INTO Places (NameKey, PlaceID, ParentID, PlaceData) VALUES (@NameKey, @PlaceID, @ParentID, @PlaceData)", connection);
+			using SQLiteCommand registryPlacesInsertCommand = new SQLiteCommand("INSERT INTO Places (NameKey, PlaceID, ParentID, PlaceData) VALUES (@NameKey, @PlaceID, @ParentID, @PlaceData)", connection);
 			registryPlacesInsertCommand.Parameters.Add(new SQLiteParameter("@NameKey"));
 			registryPlacesInsertCommand.Parameters.Add(new SQLiteParameter("@PlaceID"));
 			registryPlacesInsertCommand.Parameters.Add(new SQLiteParameter("@ParentID"));
 			registryPlacesInsertCommand.Parameters.Add(new SQLiteParameter("@PlaceData"));
 
-			cultureNamesInsertCommand = new SQLiteCommand("INSERT INTO PlacesCultures (CultureID, PlaceID, DisplayName) VALUES (@CultureID, @PlaceID, @DisplayName)", connection);
+			using SQLiteCommand cultureNamesInsertCommand = new SQLiteCommand("INSERT INTO PlacesCultures (CultureID, PlaceID, DisplayName) VALUES (@CultureID, @PlaceID, @DisplayName)", connection);
 			cultureNamesInsertCommand.Parameters.Add(new SQLiteParameter("@CultureID"));
 			cultureNamesInsertCommand.Parameters.Add(new SQLiteParameter("@PlaceID"));
 			cultureNamesInsertCommand.Parameters.Add(new SQLiteParameter("@DisplayName"));
