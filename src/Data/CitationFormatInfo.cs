@@ -126,29 +126,29 @@ namespace TaldaTor.Shared.Data
 
         private string FormatCitation(string format, ICitation citation, IFormatProvider formatProvider)
         {
-            string strFormattedDate = string.Empty;
+            string formattedCitation = string.Empty;
 
             switch (format)
             {
                 case "G":
                 case FRN:
-                    strFormattedDate = FormatFullReferenceNote(citation, formatProvider);
+                    formattedCitation = FormatFullReferenceNote(citation, formatProvider);
                     break;
 
                 case SLE:
-                    strFormattedDate = FormatSourceListEntry(citation, formatProvider);
+                    formattedCitation = FormatSourceListEntry(citation, formatProvider);
                     break;
 
                 case SRN:
-                    strFormattedDate = FormatShortReferenceNote(citation, formatProvider);
+                    formattedCitation = FormatShortReferenceNote(citation, formatProvider);
                     break;
 
                 default:
-                    strFormattedDate = base.InnerFormat(format, citation, formatProvider);
+                    formattedCitation = base.InnerFormat(format, citation, formatProvider);
                     break;
             }
 
-            return strFormattedDate;
+            return formattedCitation;
         }
 
         /// <summary>
@@ -317,7 +317,7 @@ namespace TaldaTor.Shared.Data
         /// <summary>
         /// Resolves template terms against one citation.
         /// </summary>
-        protected class MyCustomFormatter : RtfFormatInfo.MyCustomFormatter
+        protected new class MyCustomFormatter : RtfFormatInfo.MyCustomFormatter
         {
             #region Protected Constructor
 

@@ -89,9 +89,9 @@ namespace TaldaTor.Shared.Data
 
       // Only non-RTF text is wrapped, and only when a begin-italic token is present; otherwise the
       // text is returned unwrapped.
-      if ( ! IsRTF( result ) && ((int)(_options & FormatOptions.RTF)) > 0)
+      if ( ! IsRTF( result ) && (_options & FormatOptions.RTF) > 0)
       {
-          if (result.Contains(TOKEN_BEGINITALIC) && result.Contains(TOKEN_BEGINITALIC))
+          if (result.Contains(TOKEN_BEGINITALIC))
           {
             // The tokens hold only '#' and letters, so escaping leaves them intact for the
             // replacements that follow.
