@@ -110,11 +110,11 @@ namespace Augmentation.Authorities.PlaceAuthority
 			SQLiteDataAdapter localizedAdapter = new SQLiteDataAdapter("SELECT CultureID, PlaceID, DisplayName FROM PlacesCultures", connection);
 			dictionary.Clear();
 			localizedAdapter.Fill(data);
-			foreach (DataRow myRow in data.Tables[0].Rows)
+			foreach (DataRow row in data.Tables[0].Rows)
 			{
-				int cultureID = (int)myRow[0];
-				int placeID = (int)myRow[1];
-				string displayName = (string)myRow[2];
+				int cultureID = (int)row[0];
+				int placeID = (int)row[1];
+				string displayName = (string)row[2];
 				Dictionary<int, string> culturesDictionary;
 
 				if (!dictionary.TryGetValue(cultureID, out culturesDictionary))
@@ -251,7 +251,7 @@ namespace Augmentation.Authorities.PlaceAuthority
 			DateTime startTime = DateTime.Now;
 			HashSet<int> checker = new HashSet<int>();
 			List<Place> results = new List<Place>();
-			int resultMax = 0;
+			int resultCount = 0;
 			string normalizedWildcard = GlobalStringComparer.Instance.Normalize(wildcard);
 			// Input that normalizes to empty returns an empty list rather than matching every row.
 			if (string.IsNullOrEmpty(normalizedWildcard))
@@ -282,7 +282,7 @@ namespace Augmentation.Authorities.PlaceAuthority
 									results.Add(place);
 									// A maxCount of zero or less never equals the incremented
 									// counter, so the result count is unlimited.
-									if (++resultMax == maxCount)
+									if (++resultCount == maxCount)
 										break;
 								}
 							}
@@ -309,9 +309,9 @@ namespace Augmentation.Authorities.PlaceAuthority
 			{
 				cmd.CommandText = "SELECT PlaceData FROM Places WHERE PlaceID = @PlaceID LIMIT 1";
 				cmd.Parameters.Add(new SQLiteParameter("@PlaceID", placeId));
-				var obj = cmd.ExecuteScalar() as byte[];
-				if (obj != null)
-					return GetPlace(obj);
+				var placeData = cmd.ExecuteScalar() as byte[];
+				if (placeData != null)
+					return GetPlace(placeData);
 			}
 			return null;
 		}

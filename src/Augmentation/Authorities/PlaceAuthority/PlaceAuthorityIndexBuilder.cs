@@ -24,7 +24,7 @@ namespace Augmentation.Authorities.PlaceAuthority
 		/// <param name="password">The password required to create the output database.</param>
 		public static void CreateDatabase(string rawFile, string outputFile, string password, PlaceAuthorityIndexBuilderDelegate callback)
 		{
-			int i, t;
+			int count, added;
 
 			using SQLiteConnection connection = new SQLiteConnection(String.Concat("Cache Size=8192; Page Size=2048; Journal Mode=Off; Data Source=", outputFile, "; Password=", password));
 			connection.Open();
@@ -38,11 +38,11 @@ namespace Augmentation.Authorities.PlaceAuthority
 			command.ExecuteNonQuery();
 
 
-			using SQLiteCommand registryPlacesInsertCommand = new SQLiteCommand("INSERT INTO Places (NameKey, PlaceID, ParentID, PlaceData) VALUES (@NameKey, @PlaceID, @ParentID, @PlaceData)", connection);
-			registryPlacesInsertCommand.Parameters.Add(new SQLiteParameter("@NameKey"));
-			registryPlacesInsertCommand.Parameters.Add(new SQLiteParameter("@PlaceID"));
-			registryPlacesInsertCommand.Parameters.Add(new SQLiteParameter("@ParentID"));
-			registryPlacesInsertCommand.Parameters.Add(new SQLiteParameter("@PlaceData"));
+			using SQLiteCommand placesInsertCommand = new SQLiteCommand("INSERT INTO Places (NameKey, PlaceID, ParentID, PlaceData) VALUES (@NameKey, @PlaceID, @ParentID, @PlaceData)", connection);
+			placesInsertCommand.Parameters.Add(new SQLiteParameter("@NameKey"));
+			placesInsertCommand.Parameters.Add(new SQLiteParameter("@PlaceID"));
+			placesInsertCommand.Parameters.Add(new SQLiteParameter("@ParentID"));
+			placesInsertCommand.Parameters.Add(new SQLiteParameter("@PlaceData"));
 
 			using SQLiteCommand cultureNamesInsertCommand = new SQLiteCommand("INSERT INTO PlacesCultures (CultureID, PlaceID, DisplayName) VALUES (@CultureID, @PlaceID, @DisplayName)", connection);
 			cultureNamesInsertCommand.Parameters.Add(new SQLiteParameter("@CultureID"));
@@ -61,40 +61,40 @@ namespace Augmentation.Authorities.PlaceAuthority
 			// follow exactly this order.
 			using (var reader = new BinaryReader(new GZipStream(new CryptoStream(File.OpenRead(rawFile), cryptoProvider.CreateDecryptor(), CryptoStreamMode.Read), CompressionMode.Decompress), Encoding.UTF8))
 			{
-				t = 0;
-				i = Binary.Read7BitEncodedInt(reader);
+				added = 0;
+				count = Binary.Read7BitEncodedInt(reader);
 				if (callback != null)
-					callback("Total", i);
+					callback("Total", count);
 				// Places
-				while (t != i)
+				while (added != count)
 				{
-					((DbParameter)registryPlacesInsertCommand.Parameters[0]).Value = reader.ReadString();
-					((DbParameter)registryPlacesInsertCommand.Parameters[1]).Value = Binary.Read7BitEncodedInt(reader);
-					((DbParameter)registryPlacesInsertCommand.Parameters[2]).Value = Binary.Read7BitEncodedInt(reader);
-					((DbParameter)registryPlacesInsertCommand.Parameters[3]).Value = reader.ReadBytes(Binary.Read7BitEncodedInt(reader));
-					registryPlacesInsertCommand.ExecuteNonQuery();
-					t++;
+					placesInsertCommand.Parameters[0].Value = reader.ReadString();
+					placesInsertCommand.Parameters[1].Value = Binary.Read7BitEncodedInt(reader);
+					placesInsertCommand.Parameters[2].Value = Binary.Read7BitEncodedInt(reader);
+					placesInsertCommand.Parameters[3].Value = reader.ReadBytes(Binary.Read7BitEncodedInt(reader));
+					placesInsertCommand.ExecuteNonQuery();
+					added++;
 					// Progress is reported every 10000 rows, and once more with the final total.
-					if (callback != null && (t % 10000) == 0)
-						callback("Places added", t);
+					if (callback != null && (added % 10000) == 0)
+						callback("Places added", added);
 				}
 				if (callback != null)
-					callback("Places added", t);
-				t = 0;
-				i = Binary.Read7BitEncodedInt(reader);
+					callback("Places added", added);
+				added = 0;
+				count = Binary.Read7BitEncodedInt(reader);
 				// Names
-				while (t != i)
+				while (added != count)
 				{
-					((DbParameter)cultureNamesInsertCommand.Parameters[0]).Value = Binary.Read7BitEncodedInt(reader);
-					((DbParameter)cultureNamesInsertCommand.Parameters[1]).Value = Binary.Read7BitEncodedInt(reader);
-					((DbParameter)cultureNamesInsertCommand.Parameters[2]).Value = reader.ReadString();
+					cultureNamesInsertCommand.Parameters[0].Value = Binary.Read7BitEncodedInt(reader);
+					cultureNamesInsertCommand.Parameters[1].Value = Binary.Read7BitEncodedInt(reader);
+					cultureNamesInsertCommand.Parameters[2].Value = reader.ReadString();
 					cultureNamesInsertCommand.ExecuteNonQuery();
-					t++;
-					if (callback != null && (t % 10000) == 0)
-						callback("Localizations added", t);
+					added++;
+					if (callback != null && (added % 10000) == 0)
+						callback("Localizations added", added);
 				}
 				if (callback != null)
-					callback("Localizations added", t);
+					callback("Localizations added", added);
 			}
 
 			// Indexes
