@@ -264,8 +264,8 @@ namespace TaldaTor.Shared
         /// </summary>
         public static int FactTypeIDToInt(FactTypeID x)
         {
-            int x1;
-            return Lookup.TryGetValue(x, out x1) ? x1 : (int)x;
+            int rank;
+            return Lookup.TryGetValue(x, out rank) ? rank : (int)x;
         }
     }
 

@@ -32,7 +32,7 @@ namespace TaldaTor.Shared.Data
                 SystemEvents.UserPreferenceChanged -= (UserPreferenceChangedEventHandler)Delegate.CreateDelegate(
                     typeof(UserPreferenceChangedEventHandler), this, "UserPreferenceChangedHandler");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }

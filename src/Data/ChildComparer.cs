@@ -14,15 +14,15 @@ namespace TaldaTor.Shared.Data
 
         public override bool Equals(IChild x, IChild y)
         {
-            bool flag = false;
+            bool equal = false;
 
             if ((x != null) && (y != null) && (x.Person != null) && (y.Person != null))
             {
                 if (x.Person.ID.Equals(y.Person.ID))
-                    flag = true;
+                    equal = true;
             }
 
-            return flag;
+            return equal;
         }
 
         /// <summary>

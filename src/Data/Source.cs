@@ -22,8 +22,7 @@ namespace TaldaTor.Shared.Data
 
     public Source( MasterSourceData data )
     {
-      TemplatizedSourceData data2 = new TemplatizedSourceData(null, null, data);
-      this.Initialize(data2);
+      this.Initialize(new TemplatizedSourceData(null, null, data));
     }
 
     public Source(TemplatizedSourceData data)
